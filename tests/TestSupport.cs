@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Lorvolin.Bus.AdminConsole.AcCommon;
+using Lorvolin.Bus.AdminConsole.AcForms;
+using Lorvolin.Bus.AdminConsole.FirmVerUp;
+using NUnit.Framework;
+
+namespace FirmVerUp.Tests
+{
+    /// <summary>
+    /// Loads the English words and the model table once, as MainApp does at its start.
+    /// </summary>
+    [SetUpFixture]
+    public class TestSetup
+    {
+        [SetUp]
+        public void LoadWords()
+        {
+            SharedInstance.WordingCtrl = new WordingCtrl();
+            Assert.AreEqual(0, SharedInstance.WordingCtrl.LoadFile((int)WordingCtrl.LanguageType.ENGLISH, new string[] {
+                Path.Combine(SharedInstance.DataPath, "words_Common.csv"), Path.Combine(SharedInstance.DataPath, "words_FirmVerUp.csv") }));
+            SharedInstance.AppLog = new AppLogCtrl(Path.Combine(SharedInstance.DataPath, "VersionUpAction.log"));
+            SADeviceProperty.CreateStaticVariableData(SharedInstance.WordingCtrl);
+        }
+    }
+
+    /// <summary>
+    /// Helpers shared by the tests.
+    /// </summary>
+    public static class TestSupport
+    {
+        public static readonly string BinPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "FirmVerUpTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            MethodInfo method = null;
+            for (Type t = target.GetType(); null == method && null != t; t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name == name && m.GetParameters().Length == args.Length) { method = m; break; }
+                }
+            }
+            return method.Invoke(target, args);
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            for (Type t = target.GetType(); null != t; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (null != field) return (T)field.GetValue(target);
+            }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>
+        /// Pumps the UI thread until the condition holds; fails after the timeout.
+        /// </summary>
+        public static void WaitUntil(Func<bool> condition, int timeoutMs, string what)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!condition())
+            {
+                if (DateTime.Now > end) Assert.Fail("timed out waiting for " + what);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// A main form as MainApp makes it, registered as MainApp.MainForm.
+        /// </summary>
+        public static MainForm CreateMainForm()
+        {
+            MainForm form = new MainForm();
+            typeof(MainForm).Assembly.GetType("Lorvolin.Bus.AdminConsole.FirmVerUp.MainApp")
+                .GetField("s_Mainform", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, form);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        public static ListView DeviceList(MainForm form)
+        {
+            return Field<ListView>(form, "lstVwDevices");
+        }
+
+        /// <summary>
+        /// Adds one device through [Add] and its dialog.
+        /// </summary>
+        public static void AddDevice(MainForm form, string ip, int port, string user, string password)
+        {
+            using (new DialogScript(DialogScript.FillDevice(ip, null, port, user, password)))
+            {
+                Call(form, "btnAdd_Click", form, EventArgs.Empty);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Answers the dialogs that the code under test opens, one step per dialog in order, from a
+    /// timer on the UI thread, and records their titles.
+    /// </summary>
+    public class DialogScript : IDisposable
+    {
+        private readonly Queue<Action<Form>> m_Steps;
+        private readonly List<Form> m_Handled = new List<Form>();
+        private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
+        public readonly List<string> Titles = new List<string>();
+
+        public DialogScript(params Action<Form>[] steps)
+        {
+            m_Steps = new Queue<Action<Form>>(steps);
+            m_Timer.Interval = 100;
+            m_Timer.Tick += delegate { Answer(); };
+            m_Timer.Start();
+        }
+
+        public int Remaining
+        {
+            get { return m_Steps.Count; }
+        }
+
+        private void Answer()
+        {
+            m_Handled.RemoveAll(delegate(Form f) { return !f.Visible; });
+            foreach (Form form in new List<Form>(OpenForms()))
+            {
+                if (!form.Visible || m_Handled.Contains(form) || form is MainForm || form is ProgressForm || 0 == m_Steps.Count) continue;
+                m_Handled.Add(form);
+                Titles.Add(form.Text);
+                m_Steps.Dequeue()(form);
+            }
+        }
+
+        private static IEnumerable<Form> OpenForms()
+        {
+            foreach (Form form in Application.OpenForms) yield return form;
+        }
+
+        public void Dispose()
+        {
+            m_Timer.Stop();
+            m_Timer.Dispose();
+        }
+
+        /// <summary>Answers a message box or a dialog with the given result.</summary>
+        public static Action<Form> Reply(DialogResult result)
+        {
+            return delegate(Form form) { form.DialogResult = result; };
+        }
+
+        /// <summary>Fills the device dialog and presses its [Save].</summary>
+        public static Action<Form> FillDevice(string from, string to, int port, string user, string password)
+        {
+            return delegate(Form form)
+            {
+                TestSupport.Field<TextBox>(form, "txtIPv4From").Text = from;
+                TestSupport.Field<TextBox>(form, "txtIPv4To").Text = to ?? string.Empty;
+                TestSupport.Field<TextBox>(form, "txtHttpPortNo").Text = port.ToString();
+                TestSupport.Field<TextBox>(form, "txtUserName").Text = user;
+                TestSupport.Field<TextBox>(form, "txtPassword").Text = password;
+                TestSupport.Field<Button>(form, "btnSave").PerformClick();
+            };
+        }
+    }
+
+    /// <summary>
+    /// The device stand-in of stubs/ serving the given devices on loopback addresses.
+    /// </summary>
+    public class Devices : IDisposable
+    {
+        private readonly Process m_Process;
+
+        public Devices(params string[] specs)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(TestSupport.BinPath, "DeviceStandIn.exe") + "\" " + string.Join(" ", specs));
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            m_Process = Process.Start(info);
+            foreach (string spec in specs)
+            {
+                string[] addr = spec.Split(',')[0].Split(':');
+                TestSupport.WaitUntil(delegate { return IsListening(addr[0], int.Parse(addr[1])); }, 15000, "device " + spec);
+            }
+        }
+
+        private static bool IsListening(string host, int port)
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient(host, port)) return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void Dispose()
+        {
+            m_Process.Kill();
+            m_Process.WaitForExit();
+            m_Process.Dispose();
+        }
+    }
+}
