@@ -137,13 +137,20 @@ namespace FirmVerUp.Tests
 
         private void Answer()
         {
-            m_Handled.RemoveAll(delegate(Form f) { return !f.Visible; });
+            // Once an answered form closes, the forms still open may be asked again, as a
+            // dialog that refused its input and stays open.
+            if (m_Handled.Exists(delegate(Form f) { return !f.Visible; }))
+            {
+                m_Handled.Clear();
+            }
             foreach (Form form in new List<Form>(OpenForms()))
             {
                 if (!form.Visible || m_Handled.Contains(form) || form is MainForm || form is ProgressForm || 0 == m_Steps.Count) continue;
                 m_Handled.Add(form);
                 Titles.Add(form.Text);
-                m_Steps.Dequeue()(form);
+                // Run the step after this tick, so that a dialog it opens is answered too.
+                form.BeginInvoke(m_Steps.Dequeue(), form);
+                return;
             }
         }
 
@@ -162,6 +169,33 @@ namespace FirmVerUp.Tests
         public static Action<Form> Reply(DialogResult result)
         {
             return delegate(Form form) { form.DialogResult = result; };
+        }
+
+        /// <summary>
+        /// Types a path into a file dialog and presses its [Open] or [Save].
+        /// </summary>
+        public static Action<Form> ChooseFile(string path)
+        {
+            return delegate(Form form)
+            {
+                foreach (Control c in AllControls(form))
+                {
+                    if (c is ComboBox && ComboBoxStyle.DropDown == ((ComboBox)c).DropDownStyle) c.Text = path;
+                }
+                foreach (Control c in AllControls(form))
+                {
+                    if (c is Button && ("Open" == c.Text || "Save" == c.Text)) ((Button)c).PerformClick();
+                }
+            };
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c)) yield return child;
+            }
         }
 
         /// <summary>Fills the device dialog and presses its [Save].</summary>

@@ -9,7 +9,7 @@ if ! command -v xbuild >/dev/null || ! command -v nunit-console >/dev/null || ! 
 fi
 xbuild /nologo /verbosity:quiet FirmVerUp.sln
 rc=0
-xvfb-run -a nunit-console -nologo -noshadow bin/tests/FirmVerUp.Tests.dll -xml=bin/tests/TestResult.xml || rc=$?
+xvfb-run -a nunit-console -nologo -noshadow bin/tests/FirmVerUp.Tests.dll ${NUNIT_ARGS:-} -xml=bin/tests/TestResult.xml || rc=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 r = ET.parse("bin/tests/TestResult.xml").getroot()

@@ -634,6 +634,8 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             {
                 Control area = (this == lstVwDevices.Parent) ? lstVwDevices : lstVwDevices.Parent;
                 area.Enabled = enable;
+                // A job changes the checks with the count's handler detached.
+                ShowSelectedDeviceCount(lstVwDevices.Items.Count);
             }
         }
 
