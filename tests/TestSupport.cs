@@ -22,6 +22,8 @@ namespace FirmVerUp.Tests
         [SetUp]
         public void LoadWords()
         {
+            // Mono's file dialogs open on the desktop folder and complain when it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             SharedInstance.WordingCtrl = new WordingCtrl();
             Assert.AreEqual(0, SharedInstance.WordingCtrl.LoadFile((int)WordingCtrl.LanguageType.ENGLISH, new string[] {
                 Path.Combine(SharedInstance.DataPath, "words_Common.csv"), Path.Combine(SharedInstance.DataPath, "words_FirmVerUp.csv") }));
@@ -113,18 +115,28 @@ namespace FirmVerUp.Tests
 
     /// <summary>
     /// Answers the dialogs that the code under test opens, one step per dialog in order, from a
-    /// timer on the UI thread, and records their titles.
+    /// timer on the UI thread, and records their titles. An Idle step runs once no dialog has
+    /// been open for a second, with the progress form, which the thread that waits cannot reach
+    /// while the form's modal loop runs.
     /// </summary>
     public class DialogScript : IDisposable
     {
-        private readonly Queue<Action<Form>> m_Steps;
+        private class IdleStep
+        {
+            public Action<ProgressForm> Action;
+        }
+
+        private readonly Queue<object> m_Steps;
         private readonly List<Form> m_Handled = new List<Form>();
         private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
+        private DateTime m_LastActivity = DateTime.Now;
         public readonly List<string> Titles = new List<string>();
+        /// <summary>The text of each answered message box; the title of other dialogs.</summary>
+        public readonly List<string> Messages = new List<string>();
 
-        public DialogScript(params Action<Form>[] steps)
+        public DialogScript(params object[] steps)
         {
-            m_Steps = new Queue<Action<Form>>(steps);
+            m_Steps = new Queue<object>(steps);
             m_Timer.Interval = 100;
             m_Timer.Tick += delegate { Answer(); };
             m_Timer.Start();
@@ -143,14 +155,30 @@ namespace FirmVerUp.Tests
             {
                 m_Handled.Clear();
             }
+            ProgressForm progress = null;
+            Form main = null;
             foreach (Form form in new List<Form>(OpenForms()))
             {
-                if (!form.Visible || m_Handled.Contains(form) || form is MainForm || form is ProgressForm || 0 == m_Steps.Count) continue;
+                if (form is ProgressForm && form.Visible) progress = (ProgressForm)form;
+                if (form is MainForm) main = form;
+                if (!form.Visible || form is MainForm || form is ProgressForm) continue;
+                m_LastActivity = DateTime.Now;
+                if (m_Handled.Contains(form) || 0 == m_Steps.Count || m_Steps.Peek() is IdleStep) continue;
                 m_Handled.Add(form);
                 Titles.Add(form.Text);
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                Messages.Add(null != text ? (string)text.GetValue(form) : form.Text);
                 // Run the step after this tick, so that a dialog it opens is answered too.
-                form.BeginInvoke(m_Steps.Dequeue(), form);
+                form.BeginInvoke((Delegate)m_Steps.Dequeue(), form);
                 return;
+            }
+            if (0 < m_Steps.Count && m_Steps.Peek() is IdleStep && 1000 < (DateTime.Now - m_LastActivity).TotalMilliseconds)
+            {
+                m_LastActivity = DateTime.Now;
+                ProgressForm target = progress;
+                Action<ProgressForm> idle = ((IdleStep)m_Steps.Dequeue()).Action;
+                m_Timer.Stop();
+                main.BeginInvoke((MethodInvoker)delegate { m_Timer.Start(); idle(target); });
             }
         }
 
@@ -163,6 +191,23 @@ namespace FirmVerUp.Tests
         {
             m_Timer.Stop();
             m_Timer.Dispose();
+        }
+
+        /// <summary>
+        /// Waits until every step has run and the last answered dialog has closed.
+        /// </summary>
+        public void WaitDone(int timeoutMs)
+        {
+            TestSupport.WaitUntil(delegate { return 0 == m_Steps.Count && m_Handled.TrueForAll(delegate(Form f) { return !f.Visible; }); },
+                                  timeoutMs, m_Steps.Count + " steps left after " + string.Join(" | ", Titles.ToArray()));
+        }
+
+        /// <summary>A step that runs with the progress form once no dialog is open.</summary>
+        public static object Idle(Action<ProgressForm> action)
+        {
+            IdleStep step = new IdleStep();
+            step.Action = action;
+            return step;
         }
 
         /// <summary>Answers a message box or a dialog with the given result.</summary>
@@ -180,7 +225,7 @@ namespace FirmVerUp.Tests
             {
                 foreach (Control c in AllControls(form))
                 {
-                    if (c is ComboBox && ComboBoxStyle.DropDown == ((ComboBox)c).DropDownStyle) c.Text = path;
+                    if (typeof(ComboBox) == c.GetType() && ComboBoxStyle.DropDown == ((ComboBox)c).DropDownStyle) c.Text = path;
                 }
                 foreach (Control c in AllControls(form))
                 {
