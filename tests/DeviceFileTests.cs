@@ -13,36 +13,8 @@ namespace FirmVerUp.Tests
     /// Saving and opening the device list, and choosing firmware files one by one (issues 5 and 6).
     /// </summary>
     [TestFixture, RequiresSTA]
-    public class DeviceFileTests
+    public class DeviceFileTests : MainFormFixture
     {
-        private MainForm m_Form;
-        private ListView m_List;
-        private string m_dir;
-
-        [SetUp]
-        public void CreateForm()
-        {
-            m_Form = TestSupport.CreateMainForm();
-            m_List = TestSupport.DeviceList(m_Form);
-            m_dir = TestSupport.TempDir();
-        }
-
-        [TearDown]
-        public void CloseForm()
-        {
-            m_Form.SettingModifyFlag = false;
-            m_Form.Close();
-            m_Form.Dispose();
-            Directory.Delete(m_dir, true);
-        }
-
-        private string[] Column(int column)
-        {
-            string[] texts = new string[m_List.Items.Count];
-            for (int i = 0; i < texts.Length; i++) texts[i] = m_List.Items[i].SubItems[column].Text.Trim();
-            return texts;
-        }
-
         /// <summary>
         /// Answers the open dialog with a file of the given kind.
         /// </summary>

@@ -13,35 +13,8 @@ namespace FirmVerUp.Tests
     /// result logs (issues 4, 6 and 7).
     /// </summary>
     [TestFixture, RequiresSTA]
-    public class DeviceJobTests
+    public class DeviceJobTests : MainFormFixture
     {
-        private MainForm m_Form;
-        private ListView m_List;
-        private string m_dir;
-
-        [SetUp]
-        public void CreateForm()
-        {
-            m_Form = TestSupport.CreateMainForm();
-            m_List = TestSupport.DeviceList(m_Form);
-            m_dir = TestSupport.TempDir();
-        }
-
-        [TearDown]
-        public void CloseForm()
-        {
-            m_Form.DisposeProgressForm();
-            m_Form.SettingModifyFlag = false;
-            m_Form.Close();
-            m_Form.Dispose();
-            Directory.Delete(m_dir, true);
-        }
-
-        private string Cell(int row, int column)
-        {
-            return m_List.Items[row].SubItems[column].Text;
-        }
-
         private string m_ProgressTitle;
         private ListViewItem[] m_ProgressRows;
 

@@ -10,33 +10,8 @@ namespace FirmVerUp.Tests
     /// The device list of the main window: add, edit, delete, select and close (issue 3).
     /// </summary>
     [TestFixture, RequiresSTA]
-    public class DeviceListTests
+    public class DeviceListTests : MainFormFixture
     {
-        private MainForm m_Form;
-        private ListView m_List;
-
-        [SetUp]
-        public void CreateForm()
-        {
-            m_Form = TestSupport.CreateMainForm();
-            m_List = TestSupport.DeviceList(m_Form);
-        }
-
-        [TearDown]
-        public void CloseForm()
-        {
-            m_Form.SettingModifyFlag = false;
-            m_Form.Close();
-            m_Form.Dispose();
-        }
-
-        private string[] Column(int column)
-        {
-            string[] texts = new string[m_List.Items.Count];
-            for (int i = 0; i < texts.Length; i++) texts[i] = m_List.Items[i].SubItems[column].Text.Trim();
-            return texts;
-        }
-
         [Test]
         public void AddOneByOneAndARangeGivesNumberedRows()
         {

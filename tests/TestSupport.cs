@@ -33,6 +33,46 @@ namespace FirmVerUp.Tests
     }
 
     /// <summary>
+    /// A fixture with a main form as MainApp makes it and a folder of its own.
+    /// </summary>
+    public class MainFormFixture
+    {
+        protected MainForm m_Form;
+        protected ListView m_List;
+        protected string m_dir;
+
+        [SetUp]
+        public void CreateForm()
+        {
+            m_Form = TestSupport.CreateMainForm();
+            m_List = TestSupport.DeviceList(m_Form);
+            m_dir = TestSupport.TempDir();
+        }
+
+        [TearDown]
+        public void CloseForm()
+        {
+            m_Form.DisposeProgressForm();
+            m_Form.SettingModifyFlag = false;
+            m_Form.Close();
+            m_Form.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+
+        protected string Cell(int row, int column)
+        {
+            return m_List.Items[row].SubItems[column].Text;
+        }
+
+        protected string[] Column(int column)
+        {
+            string[] texts = new string[m_List.Items.Count];
+            for (int i = 0; i < texts.Length; i++) texts[i] = Cell(i, column).Trim();
+            return texts;
+        }
+    }
+
+    /// <summary>
     /// Helpers shared by the tests.
     /// </summary>
     public static class TestSupport
