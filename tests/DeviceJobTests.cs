@@ -128,7 +128,8 @@ namespace FirmVerUp.Tests
             string folder = Path.Combine(m_dir, "sw");
             Directory.CreateDirectory(Path.Combine(folder, "V1.40"));
             FirmwareFileTests.WriteImg(folder, "MAX400M_1.25.img", "MAX400M 1.25");
-            FirmwareFileTests.WriteImg(Path.Combine(folder, "V1.40"), "MAX400M_1.40.img", "MAX400M 1.40");
+            // This file has no version of its own: its folder's name gives it.
+            FirmwareFileTests.WriteImg(Path.Combine(folder, "V1.40"), "MAX400M_1.40.img", "MAX400M");
             FirmwareFileTests.WriteImg(folder, "CM100_2.10.img", "CM100 2.10");
             using (new Devices("127.0.0.51:18080,MAX400M,1.10,S51,00-80-45-00-00-51,admin,pass",
                                "127.0.0.52:18080,EX950TA,1.40,S52,00-80-45-00-00-52,admin,pass",

@@ -122,7 +122,9 @@ namespace Lorvolin.Bus.AdminConsole.Stubs
                 }
                 if ("system" == type)
                 {
-                    lock (this) m_strVersion = rslt.Version;
+                    // A file without a version of its own is named MODEL_VERSION.img.
+                    string name = Path.GetFileNameWithoutExtension(path);
+                    lock (this) m_strVersion = (0 < rslt.Version.Length) ? rslt.Version : name.Substring(name.IndexOf('_') + 1);
                 }
                 return 200;
             }

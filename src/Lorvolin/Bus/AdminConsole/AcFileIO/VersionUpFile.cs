@@ -42,6 +42,7 @@ namespace Lorvolin.Bus.AdminConsole.AcFileIO
     /// A firmware file. An .img file is an image whose first line is "MODEL VERSION", with the
     /// lowest SYSTEM version it needs as a third field in an extension unit file. A .tgz file is
     /// a gzip tar archive whose text entries "model" and "version" hold its model and version.
+    /// A file without a version leaves it to the name of its folder.
     /// </summary>
     public class VersionUpFile
     {
@@ -140,7 +141,7 @@ namespace Lorvolin.Bus.AdminConsole.AcFileIO
             {
                 return nRet;
             }
-            if (3 <= header.Length && 0 > CompareVersion(systemVersion, header[2]))
+            if (0 < header[2].Length && 0 > CompareVersion(systemVersion, header[2]))
             {
                 return FileCtrl.Error(eErrDetails.ErrNotSupportVersionUpExtendUnitNotEnoughSystemVersion);
             }
@@ -197,7 +198,7 @@ namespace Lorvolin.Bus.AdminConsole.AcFileIO
         }
 
         /// <summary>
-        /// Model, version and, where present, the lowest SYSTEM version of the file.
+        /// Model, version and lowest SYSTEM version of the file; empty where the file has none.
         /// </summary>
         private int ReadHeader(ref string[] header)
         {
@@ -211,7 +212,7 @@ namespace Lorvolin.Bus.AdminConsole.AcFileIO
                     {
                         return FileCtrl.Error(eErrDetails.ErrInvalidFileFormat);
                     }
-                    header = new string[] { model.Trim(), version.Trim() };
+                    header = new string[] { model.Trim(), version.Trim(), string.Empty };
                     return FileCtrl.Success();
                 }
                 string firstLine;
@@ -219,13 +220,19 @@ namespace Lorvolin.Bus.AdminConsole.AcFileIO
                 {
                     firstLine = reader.ReadLine();
                 }
-                header = (null == firstLine) ? new string[0] : firstLine.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                List<string> fields = new List<string>((firstLine ?? string.Empty).Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+                if (0 == fields.Count)
+                {
+                    return FileCtrl.Error(eErrDetails.ErrInvalidFileFormat);
+                }
+                while (fields.Count < 3) fields.Add(string.Empty);
+                header = fields.ToArray();
             }
             catch (Exception)
             {
                 return FileCtrl.Error(eErrDetails.ErrFileCouldNotOpen);
             }
-            return (2 <= header.Length) ? FileCtrl.Success() : FileCtrl.Error(eErrDetails.ErrInvalidFileFormat);
+            return FileCtrl.Success();
         }
 
         /// <summary>

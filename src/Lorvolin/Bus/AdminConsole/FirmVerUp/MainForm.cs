@@ -3521,7 +3521,7 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
                         else
                         {
                             //親フォルダから取得
-                            string[] fullname = FirmVercheck.m_fullPath.Split('\\');
+                            string[] fullname = FirmVercheck.m_fullPath.Split('\\', '/');
                             string foldername = fullname[fullname.Length - 2];
 
                             //ファイルからバージョンを読み込めない場合、フォルダー名に書かれているVersionを取得する
