@@ -432,15 +432,23 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         public DialogResult ShowFileSelectDialog(bool saveFlag, int filterWordId, int defaultExtWordId, ref string pathFileName)
         {
             FileDialog dlg = saveFlag ? (FileDialog)new SaveFileDialog() : new OpenFileDialog();
+            dlg.Filter = GetWord(filterWordId);
+            dlg.DefaultExt = GetWord(defaultExtWordId);
+            if (Path.IsPathRooted(pathFileName ?? string.Empty) && Directory.Exists(Path.GetDirectoryName(pathFileName)))
+            {
+                dlg.InitialDirectory = Path.GetDirectoryName(pathFileName);
+                dlg.FileName = Path.GetFileName(pathFileName);
+            }
+            return RunFileDialog(dlg, ref pathFileName);
+        }
+
+        /// <summary>
+        /// Shows a file dialog and takes the chosen path.
+        /// </summary>
+        private DialogResult RunFileDialog(FileDialog dlg, ref string pathFileName)
+        {
             using (dlg)
             {
-                dlg.Filter = GetWord(filterWordId);
-                dlg.DefaultExt = GetWord(defaultExtWordId);
-                if (Path.IsPathRooted(pathFileName ?? string.Empty) && Directory.Exists(Path.GetDirectoryName(pathFileName)))
-                {
-                    dlg.InitialDirectory = Path.GetDirectoryName(pathFileName);
-                    dlg.FileName = Path.GetFileName(pathFileName);
-                }
                 if (DialogResult.OK != dlg.ShowDialog(this))
                 {
                     return DialogResult.Cancel;
@@ -690,17 +698,10 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// </summary>
         protected DialogResult SelectSaveActionLogFilename(string filter, ref string fileName)
         {
-            using (SaveFileDialog dlg = new SaveFileDialog())
-            {
-                dlg.Filter = filter;
-                dlg.FileName = fileName;
-                if (DialogResult.OK != dlg.ShowDialog(this))
-                {
-                    return DialogResult.Cancel;
-                }
-                fileName = dlg.FileName;
-                return DialogResult.OK;
-            }
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.Filter = filter;
+            dlg.FileName = fileName;
+            return RunFileDialog(dlg, ref fileName);
         }
         #endregion
     }
