@@ -147,7 +147,8 @@ namespace FirmVerUp.Tests
                                 new string[] { Cell(0, 9), Cell(1, 9), Cell(2, 9) });
                 Assert.AreEqual(new bool[] { true, false, true }, new bool[] { m_List.Items[0].Checked, m_List.Items[1].Checked, m_List.Items[2].Checked });
 
-                Update(TargetDevice.Checked, DialogScript.Reply(DialogResult.OK), CloseProgress(false));
+                DialogScript update = Update(TargetDevice.Checked, DialogScript.Reply(DialogResult.OK), CloseProgress(true), DialogScript.Reply(DialogResult.No));
+                Assert.AreEqual(CmnForm.GetWord(40000021), update.Messages[1], "after a folder scan the update still offers to save its log");
             }
             Assert.AreEqual(new string[] { "1.40", "1.40", "2.10" }, new string[] { Cell(0, 4), Cell(1, 4), Cell(2, 4) });
             Assert.AreEqual(new string[] { string.Empty, string.Empty }, new string[] { Cell(0, 10), Cell(2, 10) });

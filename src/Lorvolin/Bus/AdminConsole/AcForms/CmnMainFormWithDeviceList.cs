@@ -499,9 +499,12 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             OnProgressForm(delegate(ProgressForm form) { m_ProgressForm = null; form.ForceClose(); });
         }
 
+        /// <summary>
+        /// Closes the progress form at the end of its job, telling ClosingProgressForm with Cancel.
+        /// </summary>
         public void HideProgressForm()
         {
-            DisposeProgressForm();
+            OnProgressForm(delegate(ProgressForm form) { m_ProgressForm = null; form.CloseAtJobEnd(); });
         }
 
         /// <summary>

@@ -251,6 +251,19 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             Close();
         }
 
+        /// <summary>
+        /// Closes the form at the end of its job: the closing callback hears of it with Cancel,
+        /// but cannot keep the form open.
+        /// </summary>
+        public void CloseAtJobEnd()
+        {
+            if (null != m_Closing)
+            {
+                m_Closing(DialogResult.Cancel);
+            }
+            ForceClose();
+        }
+
         private void ProgressForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (m_bForceClose)
