@@ -117,6 +117,7 @@ namespace FirmVerUp.Tests
             }
             Assert.AreEqual("1.30", TestSupport.Field<Label>(m_Form, "lblFileVerSystem").Text);
             Assert.AreEqual(new bool[] { true, false, false, false }, Array.ConvertAll(new ListViewItem[] { m_List.Items[0], m_List.Items[1], m_List.Items[2], m_List.Items[3] }, delegate(ListViewItem i) { return i.Checked; }));
+            Assert.AreEqual(string.Format(CmnForm.GetWord(10300009), 1, 4), TestSupport.Field<Label>(m_Form, "lblSelDeviceCnt").Text, "the count follows the new checks");
 
             string[] bad = { FirmwareFileTests.WriteImg(m_dir, "notes.txt", "MAX400M 1.50"), FirmwareFileTests.WriteImg(m_dir, "ZZ9_1.00.img", "ZZ9 1.00") };
             int[] expected = { 40000005, 40000008 };

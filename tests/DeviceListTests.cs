@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using Lorvolin.Bus.AdminConsole.AcForms;
 using Lorvolin.Bus.AdminConsole.FirmVerUp;
@@ -53,6 +54,22 @@ namespace FirmVerUp.Tests
             TestSupport.AddDevice(m_Form, "127.0.0.12", 80, "admin", "pw");
             m_List.Items[1].Selected = false;
             m_List.Items[0].Selected = true;
+            // A click on the middle of [Cancel] reaches the button, not the "No." label.
+            Control hit = null;
+            bool seqNoShown = false;
+            using (new DialogScript(new Action<Form>(delegate(Form form)
+            {
+                Button cancel = TestSupport.Field<Button>(form, "btnCancel");
+                seqNoShown = TestSupport.Field<Label>(form, "lblSeqNo").Visible;
+                hit = form.GetChildAtPoint(new Point(cancel.Left + cancel.Width / 2, cancel.Top + cancel.Height / 2));
+                if (hit == cancel) cancel.PerformClick(); else form.DialogResult = DialogResult.Cancel;
+            })))
+            {
+                TestSupport.Call(m_Form, "btnEdt_Click", m_Form, EventArgs.Empty);
+            }
+            Assert.IsInstanceOf<Button>(hit, "the click lands on [Cancel]");
+            Assert.IsTrue(seqNoShown);
+            Assert.AreEqual(new string[] { "127.0.0.11", "127.0.0.12" }, Column(1), "Cancel leaves the row as it was");
             using (DialogScript script = new DialogScript(
                 DialogScript.FillDevice("127.0.0.12", null, 80, "admin", "pw"), DialogScript.Reply(DialogResult.OK),
                 DialogScript.FillDevice("127.0.0.20", null, 8081, "operator", "pw2")))

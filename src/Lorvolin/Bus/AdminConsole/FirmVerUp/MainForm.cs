@@ -2217,6 +2217,7 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
 
             }
             lstVwDevices.ItemChecked += eventListViewItemChecked;
+            ShowSelectedDeviceCount(lstVwDevices.Items.Count);
 
             //新規のものを追加できるように
             btnAdd.Enabled = true;              // [追加]ボタン
