@@ -15,34 +15,6 @@ namespace FirmVerUp.Tests
     [TestFixture, RequiresSTA]
     public class DeviceFileTests : MainFormFixture
     {
-        /// <summary>
-        /// Answers the open dialog with a file of the given kind.
-        /// </summary>
-        private static Action<Form> SelectFile(SelectTargetDeviceInformationFileForm.FileTypes type, string path)
-        {
-            return delegate(Form form)
-            {
-                SelectTargetDeviceInformationFileForm dlg = (SelectTargetDeviceInformationFileForm)form;
-                dlg.SelectedFileType = type;
-                dlg.SelectedFolderOrFileName = path;
-                dlg.DialogResult = DialogResult.OK;
-            };
-        }
-
-        /// <summary>
-        /// [Open] with its dialogs answered; waits until the worker thread has filled the rows.
-        /// </summary>
-        private DialogScript Open(int expectedRows, params object[] steps)
-        {
-            using (DialogScript script = new DialogScript(steps))
-            {
-                TestSupport.Call(m_Form, "btnOpenDeviceInfoFile_Click", m_Form, EventArgs.Empty);
-                script.WaitDone(10000);
-                TestSupport.WaitUntil(delegate { return expectedRows == m_List.Items.Count; }, 10000, expectedRows + " rows");
-                return script;
-            }
-        }
-
         [Test]
         public void SavedListOpensAgainWithTheSameRows()
         {

@@ -127,31 +127,51 @@ namespace FirmVerUp.Tests
         {
             string folder = Path.Combine(m_dir, "sw");
             Directory.CreateDirectory(Path.Combine(folder, "V1.40"));
+            Directory.CreateDirectory(Path.Combine(folder, "EN/old"));
             FirmwareFileTests.WriteImg(folder, "MAX400M_1.25.img", "MAX400M 1.25");
             // This file has no version of its own: its folder's name gives it.
             FirmwareFileTests.WriteImg(Path.Combine(folder, "V1.40"), "MAX400M_1.40.img", "MAX400M");
             FirmwareFileTests.WriteImg(folder, "CM100_2.10.img", "CM100 2.10");
+            // The folder is read from the top down: a newer minor version comes next, then a
+            // file whose version is unknown.
+            FirmwareFileTests.WriteImg(folder, "EN100_1.10.img", "EN100 1.10");
+            FirmwareFileTests.WriteImg(Path.Combine(folder, "EN"), "EN100_1.20.img", "EN100 1.20");
+            FirmwareFileTests.WriteImg(Path.Combine(folder, "EN/old"), "EN100_0.img", "EN100");
+
+            // A scan with no device listed closes its progress form.
+            TestSupport.Field<Label>(m_Form, "lblSWFolder").Text = folder;
+            TestSupport.Call(m_Form, "ThreadFirmwareFolder", TestSupport.Call(m_Form, "GetTargetDeviceInfoCollection", TargetDevice.ChkFolder));
+            Assert.IsNull(TestSupport.Field<ProgressForm>(m_Form, "m_ProgressForm"));
+
+            // Nothing answers the Ping at the loopback broadcast address, nor anything at .56.
+            string list = Path.Combine(m_dir, "devices.csv");
+            File.WriteAllText(list, "127.0.0.51,18080,21,admin,pass,,,,\n127.0.0.52,18080,21,admin,pass,,,,\n127.0.0.53,18080,21,admin,pass,,,,\n"
+                                  + "127.0.0.54,18080,21,admin,pass,,,,\n127.255.255.255,18080,21,admin,pass,,,,\n127.0.0.56,18080,21,admin,pass,,,,\n");
             using (new Devices("127.0.0.51:18080,MAX400M,1.10,S51,00-80-45-00-00-51,admin,pass",
                                "127.0.0.52:18080,EX950TA,1.40,S52,00-80-45-00-00-52,admin,pass",
-                               "127.0.0.53:18080,CM100,2.00,S53,00-80-45-00-00-53,admin,pass"))
+                               "127.0.0.53:18080,CM100,2.00,S53,00-80-45-00-00-53,admin,pass",
+                               "127.0.0.54:18080,EN100,1.00,S54,00-80-45-00-00-54,admin,pass"))
             {
-                using (new DialogScript(DialogScript.FillDevice("127.0.0.51", "127.0.0.53", 18080, "admin", "pass")))
-                {
-                    TestSupport.Call(m_Form, "btnAdd_Click", m_Form, EventArgs.Empty);
-                }
+                Open(6, SelectFile(SelectTargetDeviceInformationFileForm.FileTypes.Csv, list));
                 VersionCheck(DialogScript.Reply(DialogResult.OK), CloseProgress(false));
 
-                TestSupport.Field<Label>(m_Form, "lblSWFolder").Text = folder;
                 TestSupport.Call(m_Form, "ThreadFirmwareFolder", TestSupport.Call(m_Form, "GetTargetDeviceInfoCollection", TargetDevice.ChkFolder));
-                Assert.AreEqual(new string[] { Path.Combine(folder, "V1.40/MAX400M_1.40.img"), Path.Combine(folder, "V1.40/MAX400M_1.40.img"), Path.Combine(folder, "CM100_2.10.img") },
-                                new string[] { Cell(0, 9), Cell(1, 9), Cell(2, 9) });
-                Assert.AreEqual(new bool[] { true, false, true }, new bool[] { m_List.Items[0].Checked, m_List.Items[1].Checked, m_List.Items[2].Checked });
+                Assert.AreEqual(new string[] { Path.Combine(folder, "V1.40/MAX400M_1.40.img"), Path.Combine(folder, "V1.40/MAX400M_1.40.img"), Path.Combine(folder, "CM100_2.10.img"), Path.Combine(folder, "EN/EN100_1.20.img") },
+                                new string[] { Cell(0, 9), Cell(1, 9), Cell(2, 9), Cell(3, 9) });
+                Assert.AreEqual(new bool[] { true, false, true, true }, new bool[] { m_List.Items[0].Checked, m_List.Items[1].Checked, m_List.Items[2].Checked, m_List.Items[3].Checked });
 
+                m_List.Items[4].Checked = m_List.Items[5].Checked = false;
                 DialogScript update = Update(TargetDevice.Checked, DialogScript.Reply(DialogResult.OK), CloseProgress(true), DialogScript.Reply(DialogResult.No));
                 Assert.AreEqual(CmnForm.GetWord(40000021), update.Messages[1], "after a folder scan the update still offers to save its log");
             }
-            Assert.AreEqual(new string[] { "1.40", "1.40", "2.10" }, new string[] { Cell(0, 4), Cell(1, 4), Cell(2, 4) });
-            Assert.AreEqual(new string[] { string.Empty, string.Empty }, new string[] { Cell(0, 10), Cell(2, 10) });
+            Assert.AreEqual(new string[] { "1.40", "1.40", "2.10", "1.20" }, new string[] { Cell(0, 4), Cell(1, 4), Cell(2, 4), Cell(3, 4) });
+            Assert.AreEqual(new string[] { string.Empty, string.Empty, string.Empty }, new string[] { Cell(0, 10), Cell(2, 10), Cell(3, 10) });
+
+            // With the devices gone every row fails; the one that failed the Ping does not shift
+            // the rows after it.
+            TestSupport.Field<CheckBox>(m_Form, "chkBxSelAll").Checked = true;
+            Update(TargetDevice.Checked, DialogScript.Reply(DialogResult.OK), CloseProgress(true), DialogScript.Reply(DialogResult.No));
+            Assert.AreEqual(CmnForm.GetWord(305213), Cell(5, 10));
         }
     }
 }

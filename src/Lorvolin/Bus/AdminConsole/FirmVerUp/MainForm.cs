@@ -1277,7 +1277,7 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
                             targetArray[index].MacAddr = ConvertMAC.ToByteArry(stInfo.mac);
 
                             //リストビューの表示更新
-                            for (int j = 0; j < targetArray.Length; j++)
+                            for (int j = 0; j < snapshotArray.Length; j++)
                             {
                                 if (snapshotArray[j].IpAddress == targetArray[index].IpAddress)
                                 {
@@ -1319,13 +1319,13 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
                 {
                     if (!IsSucceededDeviceResult(devInf.Result))
                     {
-                        for (int j = 0; j < targetArray.Length; j++)
+                        for (int j = 0; j < snapshotArray.Length; j++)
                         {
                             if (snapshotArray[j].IpAddress == devInf.IpAddress)
                             {
                                 SystemAdmin.DelegateIsSuccess isSucceededDeviceResult = DeviceCtrl.IsSuccess;
-                                MainApp.MainForm.ApplyResultToDeviceList(targetArray[j], 10, isSucceededDeviceResult);
-                                MainApp.MainForm.SetDeviceStateOnProgressForm((SystemAdmin.eSaDeviceKinds)targetArray[j].DevType, targetArray[j].ModelNo, ConvertIp.ToInt(targetArray[j].IpAddress), ProgressForm.DeviceStates.Error, ChangeErrorText(targetArray[j].Result));
+                                MainApp.MainForm.ApplyResultToDeviceList(snapshotArray[j], 10, isSucceededDeviceResult);
+                                MainApp.MainForm.SetDeviceStateOnProgressForm((SystemAdmin.eSaDeviceKinds)snapshotArray[j].DevType, snapshotArray[j].ModelNo, ConvertIp.ToInt(snapshotArray[j].IpAddress), ProgressForm.DeviceStates.Error, ChangeErrorText(snapshotArray[j].Result));
                                 //ファイルの正当性チェック結果の表示
                                 lstVwFileErrForm(j, 10, strFileListTitle);
                             }
@@ -1481,11 +1481,13 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
 
             if (DialogResult.Cancel == dlg.ShowDialog())
             {
+                dlg.Dispose();
                 return;
             }
 
             //スレッドに渡すパラメータを作成
             object[] parameters = { dlg.SelectedFileType, dlg.SelectedFolderOrFileName };
+            dlg.Dispose();
 
             //プログレスフォーム指定のファイル展開ワーカスレッドを開始
             Thread workThr = new Thread(new ParameterizedThreadStart(ThreadOpenNetworkInformation));
@@ -1938,6 +1940,7 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
             }
 
             devInf.DevType = devForm.DeviceType;
+            devInf.ModelNo = devForm.ModelNo;
             devInf.IpAddress = new IPAddress(ConvertIp.ToByteArray(devForm.IPv4AddrFrom));
             devInf.HttpPort = devForm.HttpPortNo;
             devInf.FtpPort = devForm.FtpPortNo;
@@ -3576,7 +3579,7 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
                                     bool ver = false;
 
                                     //以下録画機を検索
-                                    for (int i = 0; i < 17; i++)
+                                    for (int i = 0; i < 15; i++)
                                     {
                                         ver = DeviceCtrl.IsFriendFirmwareType((SystemAdmin.eSaDeviceKinds)devType, modelNo, i);
 
@@ -3768,11 +3771,11 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
                                                 }
 
                                                 //比較して大きい物をメモリに格納する
-                                                if (0 == Aftmajor && 0 == Aftminor)
+                                                if (Befmajor < Aftmajor)
                                                 {
                                                     m_DecTypeMaxVersion[i] = FirmVercheck;
                                                 }
-                                                else if (Befmajor < Aftmajor)
+                                                else if (Befmajor == Aftmajor && Befminor < Aftminor)
                                                 {
                                                     m_DecTypeMaxVersion[i] = FirmVercheck;
                                                 }
@@ -3821,6 +3824,8 @@ namespace Lorvolin.Bus.AdminConsole.FirmVerUp
                     //数がなければ処理終わりにするだけ
                     if (0 >= listcount)
                     {
+                        lstVwDevices.ItemChecked += eventListViewItemChecked;
+                        MainApp.MainForm.HideProgressForm();
                         return;
                     }
 
